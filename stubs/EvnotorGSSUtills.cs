@@ -1,0 +1,7 @@
+// Stand-in for the analytics and ads service: it prints what it was asked and shows no ad.
+using UnityEngine;
+
+public static class EvnotorGSSUtills {
+	public static void logScreen (string screen) { Debug.Log ("analytics: " + screen); }
+	public static void showAd (int placement) { Debug.Log ("ad " + placement + " (none shown)"); }
+}
