@@ -1,11 +1,13 @@
+using UnityEngine;
+
 /// <summary>
 /// The game's shared state. Modes are 1 temple, 2 run, 3 prison and 4 dungeon; levels start at 1.
 /// </summary>
 public static class GameConstants {
 	// -1 playing, 2 paused, 0 failed, 1 succeeded.
 	public static int GameStatus = -1;
-	public static int currentGameMode = 1, unlockGameMode = 1;
-	public static int currentLevel = 1, unlockLevel = 1;
+	public static int currentGameMode, unlockGameMode;
+	public static int currentLevel, unlockLevel;
 	public static bool isLevelSelection;
 
 	// The child of the objective text that shows each level's treasure. Children 1, 5, 6 and 7
@@ -25,4 +27,10 @@ public static class GameConstants {
 		"You escaped from the jail!",
 		"You survived the dungeon!"
 	};
+
+	// The progress that the result screen saved is read back at start.
+	static GameConstants () {
+		currentGameMode = unlockGameMode = PlayerPrefs.GetInt ("currentGameMode", 1);
+		currentLevel = unlockLevel = PlayerPrefs.GetInt ("unlockLevel", 1);
+	}
 }

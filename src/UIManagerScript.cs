@@ -137,6 +137,7 @@ public class UIManagerScript : MonoBehaviour {
 
 	public void watchVideo()
 	{
+		EvnotorGSSUtills.showRewardedVideo(incentivizeUsers);
 	}
     //incentivizes the user by giving 200 coins
 	public void incentivizeUsers(){
@@ -153,16 +154,27 @@ public class UIManagerScript : MonoBehaviour {
 	
 	public void showAchievementsClickListener()
 	{
+		GooglePlayCenterWrapper.showAcievements();
 	}
 	
 	public void showLeaderboardClickListener()
 	{
-
+		GooglePlayCenterWrapper.showLeaderboard();
 	}
 
 	public void storeClicked(){
+		hSoundManagerScriptCS.playSound(SoundManagerCS.MenuSounds.ButtonTap);
+		PlayerPrefsX.SetBool ("CallFromGame", false);
+		mainMenuCanvas.localPosition = new Vector3(mainMenuCanvas.localPosition.x, mainMenuCanvas.localPosition.y+10000, mainMenuCanvas.localPosition.z);
+		storeCanvas.localPosition = new Vector3(storeCanvas.localPosition.x, storeCanvas.localPosition.y-10000, storeCanvas.localPosition.z);
+		updateCurrencyOnHeader ();
 	}
 	public void storeCalledFromGame(){
+		PlayerPrefsX.SetBool ("CallFromGame", true);
+		// Time stays stopped while the store is open; backClicked restores it.
+		Time.timeScale = 0;
+		storeCanvas.localPosition = new Vector3(storeCanvas.localPosition.x, storeCanvas.localPosition.y-10000, storeCanvas.localPosition.z);
+		showMenu ("PowerUps");
 	}
 	public void updateCurrencyOnHeader(){
 		GameObject.Find ("CoinsText").GetComponent<Text> ().text = PlayerPrefs.GetInt ("TotalCoins", 0).ToString ();

@@ -3,4 +3,5 @@ using UnityEngine;
 
 public static class GooglePlayCenterWrapper {
 	public static void showAcievements () { Debug.Log ("achievements shown"); }
+	public static void showLeaderboard () { Debug.Log ("leaderboard shown"); }
 }

@@ -104,8 +104,9 @@ public class Jobs {
 
 	[Fact]
 	public void L6_SeeThroughWalls () {
-		string[] s = Shows ("Temple", "click showBehindTheWall", "show", "click HideBehindTheWall", "show");
-		Assert.Contains ("sound Sounds plays Sound0\n", s[0]);
+		string[] s = Shows ("Temple", "click showBehindTheWall", "click showBehindTheWall", "show", "click HideBehindTheWall", "show");
+		// A sound is not started again while it is the last one played.
+		Assert.Equal (1, Count (s[0], "sound Sounds plays Sound0\n"));
 		Assert.Contains ("Wall1: Mobile/Transparent/Vertex Color RGBA(0.3764706, 0.3764706, 0.3764706, 0.43137255)\n", s[0]);
 		Assert.Contains ("Wall1: Mobile/Bumped Diffuse", s[1]);
 	}
@@ -205,6 +206,16 @@ public class Jobs {
 	}
 
 	[Fact]
+	public void M4_OpenTheStore () {
+		string[] s = Shows ("MainMenu", "click storeClicked", "show", "click backClicked", "click storeCalledFromGame", "show");
+		Assert.Contains ("sound Sounds plays ButtonTap0\n", s[0]);
+		Assert.Contains ("MainMenuCanvas at y 10000\n", s[0]);
+		Assert.Contains ("\nStoreCanvas\n  CoinsText \"0\"\n  Buttons\n", s[0]);
+		Assert.StartsWith ("0 ", s[2]);
+		Assert.Contains ("\nStoreCanvas\n  CoinsText \"0\"\n  PowerUps\n", s[1]);
+	}
+
+	[Fact]
 	public void M5_StoreSubMenus () {
 		string folder = Folder ();
 		File.WriteAllText (Path.Combine (folder, "PlayerPrefs.txt"), "Speed=3\n");
@@ -243,8 +254,10 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void M8_IncentivizeAddsCoins () {
-		Assert.Contains ("  CoinsText \"200\"\n", Play ("MainMenu", "click incentivizeUsers", "show"));
+	public void M8_CoinsFromRewardAndVideo () {
+		string output = Play ("MainMenu", "click incentivizeUsers", "click watchVideo", "show");
+		Assert.Contains ("rewarded video (none shown)\n", output);
+		Assert.Contains ("  CoinsText \"400\"\n", output);
 	}
 
 	[Fact]
@@ -253,26 +266,36 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void M10_AchievementsAfterSignIn () {
-		Assert.Contains ("achievements shown\n", Play ("MainMenu", "click onSignInSucceededEventListener"));
+	public void M10_AchievementsAndLeaderboard () {
+		string output = Play ("MainMenu", "click onSignInSucceededEventListener", "click showAchievementsClickListener", "click showLeaderboardClickListener");
+		Assert.Equal (2, Count (output, "achievements shown\n"));
+		Assert.Contains ("leaderboard shown\n", output);
+	}
+
+	[Fact]
+	public void P1_ProgressKeptOverARestart () {
+		string folder = Folder ();
+		PlayIn (folder, "Run", "set GameStatus 1", "click showLevelCompleteDialog");
+		PlayIn (folder, "Temple", "set GameStatus 1", "click showLevelCompleteDialog");
+		Assert.Contains (" currentGameMode=2 unlockGameMode=2 currentLevel=2 unlockLevel=2 ", PlayIn (folder, "MainMenu", "show"));
 	}
 
 	// From the game, More Coins goes back to Power Ups before a remembered menu, then the store
 	// closes to the resurrect prompt. From the menu, a remembered menu comes before leaving the store.
 	[Fact]
 	public void BackFollowsItsOrder () {
-		string folder = Folder ();
-		File.WriteAllText (Path.Combine (folder, "PlayerPrefs.txt"), "CallFromGame=1\n");
-		string[] s = PlayIn (folder, "MainMenu", "click showMenu MoreCoins", "click showNotEnoughCoins Horses", "click backClicked", "show",
-			"click backClicked", "show").Split ("timeScale=");
+		string[] s = Shows ("MainMenu", "click storeCalledFromGame", "click showMoreCoins", "click showNotEnoughCoins Horses", "click backClicked", "show",
+			"click backClicked", "show");
 		Assert.Contains ("  PowerUps\n", s[0]);
 		Assert.DoesNotContain ("MoreCoins", s[0]);
 		Assert.Contains ("  RessurectMenu\n", s[1]);
-		s = Shows ("MainMenu", "click showNotEnoughCoins Costumes", "click backClicked", "show", "click backClicked", "show", "click backClicked", "show");
+		Assert.Contains ("StoreCanvas at y 10000\n", s[1]);
+		Assert.StartsWith ("1 ", s[2]);
+		s = Shows ("MainMenu", "click storeClicked", "click showNotEnoughCoins Costumes", "click backClicked", "show", "click backClicked", "show", "click backClicked", "show");
 		Assert.Contains ("  Costumes\n", s[0]);
 		Assert.Contains ("  Buttons\n", s[1]);
 		Assert.DoesNotContain ("Costumes", s[1]);
-		Assert.Contains ("MainMenuCanvas at y -10000\n", s[2]);
-		Assert.Contains ("StoreCanvas at y 20000\n", s[2]);
+		Assert.Contains ("\nMainMenuCanvas\n", s[2]);
+		Assert.Contains ("StoreCanvas at y 10000\n", s[2]);
 	}
 }
