@@ -29,7 +29,6 @@ namespace UnityEngine {
 
 		void Attach (Component c) { c.gameObject = this; components.Add (c); }
 		public Component AddComponent (Type t) { var c = (Component)Activator.CreateInstance (t); Attach (c); return c; }
-		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof(T)); }
 		public void SetActive (bool value) { activeSelf = value; }
 		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public Component GetComponent (Type t) { return components.Find (t.IsInstanceOfType); }
@@ -159,7 +158,7 @@ namespace UnityEngine {
 
 	// Values live in memory; Save writes them to the file that Load reads at the next start.
 	public static class PlayerPrefs {
-		public static string path = "PlayerPrefs.txt";
+		const string path = "PlayerPrefs.txt";
 		static Dictionary<string, int> prefs = new Dictionary<string, int> ();
 
 		public static int GetInt (string key, int defaultValue = 0) { int v; return prefs.TryGetValue (key, out v) ? v : defaultValue; }
@@ -210,7 +209,6 @@ namespace UnityEngine {
 			objects.Clear ();
 			Application.loadedLevelName = level;
 			Application.levelToLoad = null;
-			Time.timeScale = 1;
 		}
 
 		// Start once for each new script of an active object, then Update, then due Invokes and coroutines.
