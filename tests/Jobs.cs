@@ -135,7 +135,7 @@ public class Jobs {
 	public void ResultAdvancesStageAndLevel (string scene, int status, int level, int unlocked, int mode, int nextLevel, int nextUnlocked) {
 		string output = Play (scene, "set currentLevel " + level, "set unlockLevel " + unlocked, "set GameStatus " + status, "click showLevelCompleteDialog", "show");
 		Assert.Contains ("GameStatus=" + status + " currentGameMode=" + mode + " unlockGameMode=" + mode + " currentLevel=" + nextLevel + " unlockLevel=" + nextUnlocked + " ", output);
-		Assert.Contains ("[Mission" + (status == 1 ? "Success" : "Failed") + Array.IndexOf (new[] { "Temple", "Run", "Prison", "Dungeon" }, scene) + "]", output);
+		Assert.Contains ("[Mission" + (status == 1 ? "Success" : "Failed") + Array.IndexOf (Scenes.Levels, scene) + "]", output);
 	}
 
 	[Fact]
