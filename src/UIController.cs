@@ -134,7 +134,7 @@ public class UIController : MonoBehaviour {
 			}
 		}
 
-		if (PlayerHealthBar) {
+		if (PlayerHealthBar && mPlayerController) {
 			PlayerHealthBar.value = mPlayerController.PlayerHealth;
 		}
 		

@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
@@ -174,6 +175,14 @@ public class Jobs {
 	[Fact]
 	public void L12_HealthBarFollowsThePlayer () {
 		Assert.Contains ("    HealthBar 80/100\n", Play ("Temple", "click GotHit", "click GotHit", "show"));
+		// A player that is not there in the first frames is found later, and nothing fails before.
+		var ui = (UIController)Scenes.Build ("Temple");
+		GameObject player = GameObject.Find ("Ninja");
+		player.SetActive (false);
+		Engine.Frame (0.1f);
+		player.SetActive (true);
+		Engine.Frame (0.1f);
+		Assert.Equal (100, ui.PlayerHealthBar.maxValue);
 	}
 
 	[Fact]
