@@ -179,9 +179,9 @@ public class Jobs {
 		var ui = (UIController)Scenes.Build ("Temple");
 		GameObject player = GameObject.Find ("Ninja");
 		player.SetActive (false);
-		Engine.Frame (0.1f);
+		Engine.Frame (Program.FrameTime);
 		player.SetActive (true);
-		Engine.Frame (0.1f);
+		Engine.Frame (Program.FrameTime);
 		Assert.Equal (100, ui.PlayerHealthBar.maxValue);
 	}
 
