@@ -1,5 +1,5 @@
-// One test a job of the jobs list, each starting the host and typing its commands, then the rules
-// that the jobs rest on. A show's screen ends where its "timeScale=" line begins.
+// One test for each thing the two scripts do, each starting the host and typing its commands, then
+// the rules that they rest on. A show's screen ends where its "timeScale=" line begins.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -32,7 +32,7 @@ public class Jobs {
 	[Theory]
 	[InlineData ("Temple", "TheftPanel", "OtherPanel", "Locate & Recover the Treasure in the temple!")]
 	[InlineData ("Prison", "OtherPanel", "TheftPanel", "You are in a jail. Escape here alive!")]
-	public void L1_LevelStart (string scene, string panel, string otherPanel, string objective) {
+	public void LevelStart (string scene, string panel, string otherPanel, string objective) {
 		string[] s = Shows (scene, "show", "wait 1", "show", "wait 1.2", "show");
 		Assert.Contains ("sound Music plays Music1\n", s[0]);
 		Assert.Contains ("\nRoof\nCanvas\n  Loading\n    LoadingText\n", s[0]);
@@ -46,7 +46,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void L2_ObjectiveDialogs () {
+	public void ObjectiveDialogs () {
 		string[] s = Shows ("Temple", "wait 3", "click ObjectiveButton", "wait 1.5", "show",
 			"click showEyeEffectDialog", "show", "set GameStatus 2", "click ObjectiveButton", "show",
 			"click showRingForLevelComplete", "show", "click ObjectiveButton", "wait 6", "click ObjectiveButton", "wait 2", "show");
@@ -64,7 +64,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void L3_Pause () {
+	public void Pause () {
 		string[] s = Shows ("Temple", "click PuaseButton", "show", "click ResumeButton", "show");
 		Assert.Contains ("ad 3 (none shown)\nanalytics: Pause Game\nsound Sounds plays Sound0\nsound Sounds plays Sound13\n", s[0]);
 		Assert.Contains ("  PauseMenu\n", s[0]);
@@ -85,7 +85,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void L4_HudActionsReachThePlayer () {
+	public void HudActionsReachThePlayer () {
 		string output = Play ("Temple", "click Running", "click Walking", "click StopWalkingAndRunning",
 			"click GotHit", "click WeaponHit", "click LegHit", "click Death", "click DeathRecovery", "show");
 		Assert.Contains ("Ninja isRunning True\nNinja isWalking True\nNinja isWalking False\nNinja isRunning False\n", output);
@@ -96,7 +96,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void L5_SuperPowerButtonComesBack () {
+	public void SuperPowerButtonComesBack () {
 		string[] s = Shows ("Temple", "wait 3", "click ObjectiveButton", "click SuperPower SuperPower", "wait 4.5", "show", "wait 0.5", "show");
 		Assert.Contains ("Ninja animates SuperPower\n", s[0]);
 		Assert.Contains ("    SuperPower (off)\n", s[0]);
@@ -104,7 +104,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void L6_SeeThroughWalls () {
+	public void SeeThroughWalls () {
 		string[] s = Shows ("Temple", "click showBehindTheWall", "click showBehindTheWall", "show", "click HideBehindTheWall", "show");
 		// A sound is not started again while it is the last one played.
 		Assert.Equal (1, Count (s[0], "sound Sounds plays Sound0\n"));
@@ -113,7 +113,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void L7_ResultScreen () {
+	public void ResultScreen () {
 		string folder = Folder ();
 		string output = PlayIn (folder, "Temple", "set GameStatus 1", "click showLevelCompleteDialog", "click showLevelCompleteDialog", "show");
 		Assert.Contains ("GS:1\nsound Sounds plays Sound1\nanalytics: Level Completed:Level:1:Stage:1\nad 2 (none shown)\n", output);
@@ -140,7 +140,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void L8_ContinueLoadsTheNextStage () {
+	public void ContinueLoadsTheNextStage () {
 		string output = Play ("Temple", "set GameStatus 1", "click showLevelCompleteDialog", "click ContinueButton",
 			"set GameStatus 1", "click showLevelCompleteDialog", "click ContinueButton", "show");
 		Assert.Contains ("scene Run\n", output);
@@ -149,7 +149,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void L9_RestartAndHome () {
+	public void RestartAndHome () {
 		string[] s = Shows ("Prison", "click GotHit", "click RestartButton", "show", "click HomeButton", "show");
 		Assert.Equal (2, Count (s[0], "scene Prison\n"));
 		Assert.Contains ("Ninja: PlayerHealth=100 ", s[1]);
@@ -157,7 +157,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void L10_SkipStopsTheLevel () {
+	public void SkipStopsTheLevel () {
 		string output = Play ("Temple", "click Skip", "wait 11", "show");
 		Assert.Equal (2, Count (output, "sound VoiceOver muted\n"));
 		Assert.Contains ("  LevelComplete\n", output);
@@ -166,14 +166,14 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void L11_VoiceOverUnmutedAfterTenSeconds () {
+	public void VoiceOverUnmutedAfterTenSeconds () {
 		string[] s = Shows ("Run", "wait 9.5", "show", "wait 0.5");
 		Assert.DoesNotContain ("unmuted", s[0]);
 		Assert.Contains ("sound VoiceOver unmuted\n", s[1]);
 	}
 
 	[Fact]
-	public void L12_HealthBarFollowsThePlayer () {
+	public void HealthBarFollowsThePlayer () {
 		Assert.Contains ("    HealthBar 80/100\n", Play ("Temple", "click GotHit", "click GotHit", "show"));
 		// A player that is not there in the first frames is found later, and nothing fails before.
 		var ui = (UIController)Scenes.Build ("Temple");
@@ -186,7 +186,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void M1_MenuStart () {
+	public void MenuStart () {
 		string output = Play ("MainMenu", "show");
 		Assert.Contains ("sound Music plays MainMenuMusic0\n", output);
 		Assert.Contains ("MainMenuCanvas\n  ContentPanel anchored at y -400\n    MusicBtn [MusicOn]\n    SoundBtn [SoundOn]\n", output);
@@ -197,13 +197,13 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void M2_ToggleMenu () {
+	public void ToggleMenu () {
 		Assert.Contains ("ContentPanel isSliding True\nGear isHidden True\nContentPanel isSliding False\nGear isHidden False\n",
 			Play ("MainMenu", "click ToggleMenu", "click ToggleMenu"));
 	}
 
 	[Fact]
-	public void M3_MusicAndSoundKeptOverARestart () {
+	public void MusicAndSoundKeptOverARestart () {
 		string folder = Folder ();
 		Assert.EndsWith ("sound Sounds plays ButtonTap0\nsound Music stops\nclicking sound button\nsound Sounds plays ButtonTap0\nsound Sounds stops\n",
 			PlayIn (folder, "MainMenu", "click MusicBtnClicked", "click SoundBtnClicked"));
@@ -215,7 +215,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void M4_OpenTheStore () {
+	public void OpenTheStore () {
 		string[] s = Shows ("MainMenu", "click storeClicked", "show", "click backClicked", "click storeCalledFromGame", "show");
 		Assert.Contains ("sound Sounds plays ButtonTap0\n", s[0]);
 		Assert.Contains ("MainMenuCanvas at y 10000\n", s[0]);
@@ -225,7 +225,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void M5_StoreSubMenus () {
+	public void StoreSubMenus () {
 		string folder = Folder ();
 		File.WriteAllText (Path.Combine (folder, "PlayerPrefs.txt"), "Speed=3\n");
 		string[] menus = { "PowerUps", "MoreCoins", "Horses", "Costumes" };
@@ -240,7 +240,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void M6_NotEnoughCoins () {
+	public void NotEnoughCoins () {
 		string[] s = Shows ("MainMenu", "click showMenu Horses", "click showNotEnoughCoins Horses", "show",
 			"click showMoreCoins", "show", "click backClicked", "show",
 			"click showNotEnoughCoins Horses", "click notNow", "click backClicked", "show");
@@ -256,33 +256,33 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void M7_AlreadyPurchased () {
+	public void AlreadyPurchased () {
 		string output = Play ("MainMenu", "click showAlreadyPurchased", "show");
 		Assert.Contains ("AlreadyPurchased animation plays\n", output);
 		Assert.Contains ("  AlreadyPurchased\n", output);
 	}
 
 	[Fact]
-	public void M8_CoinsFromRewardAndVideo () {
+	public void CoinsFromRewardAndVideo () {
 		string output = Play ("MainMenu", "click incentivizeUsers", "click watchVideo", "show");
 		Assert.Contains ("rewarded video (none shown)\n", output);
 		Assert.Contains ("  CoinsText \"400\"\n", output);
 	}
 
 	[Fact]
-	public void M9_Links () {
+	public void Links () {
 		Assert.Equal (3, Count (Play ("MainMenu", "click rateClicked", "click fbClicked", "click moreappsCLicked"), "\nOpenURL https://"));
 	}
 
 	[Fact]
-	public void M10_AchievementsAndLeaderboard () {
+	public void AchievementsAndLeaderboard () {
 		string output = Play ("MainMenu", "click onSignInSucceededEventListener", "click showAchievementsClickListener", "click showLeaderboardClickListener");
 		Assert.Equal (2, Count (output, "achievements shown\n"));
 		Assert.Contains ("leaderboard shown\n", output);
 	}
 
 	[Fact]
-	public void P1_ProgressKeptOverARestart () {
+	public void ProgressKeptOverARestart () {
 		string folder = Folder ();
 		PlayIn (folder, "Run", "set GameStatus 1", "click showLevelCompleteDialog");
 		PlayIn (folder, "Temple", "set GameStatus 1", "click showLevelCompleteDialog");
